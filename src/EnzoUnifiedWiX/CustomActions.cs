@@ -1,0 +1,22 @@
+using Microsoft.Deployment.WindowsInstaller;
+using static ZALBEFEN.Enzo.Unified.Encryption;
+using System;
+using System.Text;
+
+namespace EnzoUnifiedWiX
+{
+    public class CustomActions
+    {
+        [CustomAction]
+        public static ActionResult EncryptPassword(Session session)
+        {
+            var paswordText = session["USER_PASSWORD"];
+            var encriptedBase64Password = EncryptBase64(paswordText);
+            var bytePassword = UTF8Encoding.UTF8.GetBytes(encriptedBase64Password);
+            string saPasswordHash = BitConverter.ToString(bytePassword).Replace("-", "");
+
+            session["SA_PASSWORD_HASH"] = saPasswordHash;
+            return ActionResult.Success;
+        }
+    }
+}
