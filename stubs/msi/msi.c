@@ -23,8 +23,9 @@ static char16_t *dup16(const char16_t *s)
 
 static prop *find(const char16_t *name)
 {
+    size_t length = len16(name);
     prop *p = props;
-    while (p && (len16(p->name) != len16(name) || memcmp(p->name, name, len16(name) * sizeof(char16_t)))) p = p->next;
+    while (p && (len16(p->name) != length || memcmp(p->name, name, length * sizeof(char16_t)))) p = p->next;
     return p;
 }
 
