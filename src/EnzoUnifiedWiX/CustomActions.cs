@@ -10,9 +10,9 @@ namespace EnzoUnifiedWiX
         [CustomAction]
         public static ActionResult EncryptPassword(Session session)
         {
-            var paswordText = session["USER_PASSWORD"];
-            var encriptedBase64Password = EncryptBase64(paswordText);
-            var bytePassword = UTF8Encoding.UTF8.GetBytes(encriptedBase64Password);
+            var passwordText = session["USER_PASSWORD"];
+            var encryptedBase64Password = EncryptBase64(passwordText);
+            var bytePassword = UTF8Encoding.UTF8.GetBytes(encryptedBase64Password);
             string saPasswordHash = BitConverter.ToString(bytePassword).Replace("-", "");
 
             session["SA_PASSWORD_HASH"] = saPasswordHash;
